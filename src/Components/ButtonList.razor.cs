@@ -257,7 +257,7 @@ namespace MenuRCL.Components
             builder.AddAttribute(122, "HtmlTag", "label");
             builder.AddAttribute(123, "Variant", Variant.Filled);
             builder.AddAttribute(124, "Color", Color.Success);
-            builder.AddAttribute(125, "StartIcon", Icons.Filled.CloudUpload);
+            builder.AddAttribute(125, "StartIcon", Icons.Material.Filled.CloudUpload);
             builder.AddAttribute(126, "for", "fileInput");
             builder.AddAttribute(127, "ChildContent", (RenderFragment)(buttonBuilder =>
             {
@@ -844,7 +844,7 @@ namespace MenuRCL.Components
                         // File nodes are leaves with IsFolder false. Their Path is the file's
                         // folder path, and FullPath is the relative path that gets saved as
                         // ActionPath.
-                        found.TreeItem.TreeItems.Add(new(item.Page, MudBlazor.Icons.Sharp.FilePresent, false, item.Path, item.FullPath));
+                        found.TreeItem.TreeItems.Add(new(item.Page, MudBlazor.Icons.Material.Sharp.FilePresent, false, item.Path, item.FullPath));
                     }
                 };
             }
@@ -878,7 +878,7 @@ namespace MenuRCL.Components
                     {
                         // Top-level folders store the backslash-prefixed path as both Path and
                         // FullPath, and that path is the key FindFolder matches on.
-                        TreeItems.Add(new TreeItemData(interim.PathParts[i],MudBlazor.Icons.Filled.Folder, true, path, path));
+                        TreeItems.Add(new TreeItemData(interim.PathParts[i],MudBlazor.Icons.Material.Filled.Folder, true, path, path));
                     }
                     else
                     {
@@ -892,7 +892,7 @@ namespace MenuRCL.Components
                         }
                         else
                         {
-                            result.TreeItem.TreeItems.Add(new(interim.PathParts[i], MudBlazor.Icons.Filled.FolderOpen, true, path, path));
+                            result.TreeItem.TreeItems.Add(new(interim.PathParts[i], MudBlazor.Icons.Material.Filled.FolderOpen, true, path, path));
                         }
                     }
                 }
