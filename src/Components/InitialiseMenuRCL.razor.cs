@@ -120,6 +120,7 @@ namespace MenuRCL.Components
                 e = new Set
                 {
                     Name = name,
+                    Heading = name,
                     Columns = cols,
                     Orientation = "Horizontal",
                     Sequence = sequence
