@@ -326,12 +326,13 @@ namespace MenuRCL.Components
                 builder.AddAttribute(167, "ChildContent", (RenderFragment)(paperBuilder =>
                 {
                     paperBuilder.OpenComponent<MudTreeView<TreeItemData>>(168);
-                    paperBuilder.AddAttribute(169, "Items", TreeItems);
+                    paperBuilder.AddAttribute(169, "Items", Wrap(TreeItems));
                     paperBuilder.AddAttribute(170, "SelectedValueChanged", EventCallback.Factory.Create<TreeItemData>(this, (TreeItemData i) => TreeviewChanged(i)));
-                    paperBuilder.AddAttribute(171, "ItemTemplate", (RenderFragment<TreeItemData>)(contextTV => itemBuilder =>
+                    paperBuilder.AddAttribute(171, "ItemTemplate", (RenderFragment<MudBlazor.TreeItemData<TreeItemData>>)(wrapped => itemBuilder =>
                     {
+                        TreeItemData contextTV = wrapped.Value!;
                         itemBuilder.OpenComponent<MudTreeViewItem<TreeItemData>>(172);
-                        itemBuilder.AddAttribute(173, "Items", contextTV.TreeItems);
+                        itemBuilder.AddAttribute(173, "Items", Wrap(contextTV.TreeItems));
                         itemBuilder.AddAttribute(174, "Value", contextTV);
                         itemBuilder.AddAttribute(175, "Icon", contextTV.Icon);
                         itemBuilder.AddAttribute(176, "Text", contextTV.Title);
@@ -493,12 +494,13 @@ namespace MenuRCL.Components
                 CreateDisplayImage(myModel.Image, myModel.MimeType);
                 ActionToTake = myModel.ActionToTakeID.ToString();
                 // Page and Comp actions keep their destination in ActionPath, and Menu actions
-                // keep the set ID in Parameter.
+                // keep the set ID in Parameter. Seeded Menu buttons hold no set ID, so they keep
+                // the set name in ActionDetail as it is.
                 if (ActionToTake == "Page" || ActionToTake == "Comp")
                 {
                     SelectedPath = myModel.ActionPath;
                 }
-                else if (ActionToTake == "Menu")
+                else if (ActionToTake == "Menu" && myModel.Parameter != "")
                 {
                     MenuChanged(myModel.Parameter);
                 }
@@ -778,6 +780,13 @@ namespace MenuRCL.Components
         static IList<InterimStructure> fileList = new List<InterimStructure>();
         static int InterimStructureID = 0;
         static HashSet<TreeItemData> TreeItems { get; set; } = new HashSet<TreeItemData>();
+        /// <summary>
+        /// MudBlazor's tree takes its nodes wrapped, each wrapper's Value being the node.
+        /// </summary>
+        static List<MudBlazor.TreeItemData<TreeItemData>> Wrap(HashSet<TreeItemData> nodes)
+        {
+            return nodes.Select(n => new MudBlazor.TreeItemData<TreeItemData> { Value = n }).ToList();
+        }
 
         /// <summary>
         /// A node of the destination tree, either a folder or a .razor or .cshtml file. TreeItems

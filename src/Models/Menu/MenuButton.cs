@@ -16,7 +16,7 @@ namespace MenuRCL.Models.Menu
     [Required(ErrorMessage = "An action is required")]
     public string ActionDetail { get; set; } = null!;
     [Column("ActionPath")]
-    [Display(Name = "Action"), Required(ErrorMessage = "An action path is required"), MaxLength(100, ErrorMessage = "The action can not be more than 100 characters")]
+    [Display(Name = "Action"), MaxLength(100, ErrorMessage = "The action can not be more than 100 characters")]
     public string ActionPath { get; set; } = null!;
     /// <summary>
     /// Must equal an existing ActionToTake.ID, which is at most 10 characters.
@@ -46,7 +46,6 @@ namespace MenuRCL.Models.Menu
     [Display(Name = "Name"), StringLength(25, ErrorMessage = "The name can not be more than 25 characters")]
     public string Name { get; set; } = null!;
     [Column("Parameter")]
-    [Required]
     [StringLength(500, ErrorMessage = "The parameters can not be more than 500 characters")]
     public string Parameter { get; set; } = null!;
     /// <summary>
