@@ -48,6 +48,7 @@ namespace MenuRCL.Tests
         {
             Directory.SetCurrentDirectory(WorkingFolder);
             base.Dispose(disposing);
+            Directory.Delete(Root, true);
         }
 
         void ClickButton(string text, int index = 0) =>
