@@ -54,13 +54,13 @@ namespace MenuRCL.Tests
         void ClickButton(string text, int index = 0) =>
             Cut.FindAll("button").Where(b => b.TextContent.Contains(text)).ElementAt(index).Click();
 
-        void FillAndAdd(string name, string action, Action choose, int bytes = 0)
+        void FillAndAdd(string name, string action, Action choose)
         {
             ClickButton("Add new item");
             Cut.Find("#name").Change(name);
             Cut.Find("#tooltip").Change("A tool tip");
             Cut.Find("#position").Change("7");
-            Cut.FindComponent<InputFile>().UploadFiles(InputFileContent.CreateFromBinary(bytes > 0 ? new byte[bytes] : Png, "Menu.png", null, "image/png"));
+            Cut.FindComponent<InputFile>().UploadFiles(InputFileContent.CreateFromBinary(Png, "Menu.png", null, "image/png"));
             Cut.Find("#rowTypeID").Change(action);
             choose();
             Cut.Find("form").Submit();
