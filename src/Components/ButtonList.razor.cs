@@ -516,8 +516,12 @@ namespace MenuRCL.Components
 
         private void Cancel()
         {
-            // A fresh model drops unsaved edits. Mode and the picker flags stay as they are until
-            // the next Add, Edit or Delete.
+            // Reloading a stored button undoes its unsaved edits, in the list too, and clearing the
+            // tracker drops a failed save, so the next save writes neither. Mode and the picker
+            // flags stay as they are until the next Add, Edit or Delete.
+            if (Mode != "Adding")
+                _context.Entry(myModel).Reload();
+            _context.ChangeTracker.Clear();
             myModel = new MenuButton();
             ShowList = true;
         }
@@ -581,19 +585,25 @@ namespace MenuRCL.Components
                 }
                 catch (Exception ex)
                 {
+                    // A failed save keeps the form open with the error, to be corrected or
+                    // cancelled.
                     string inner = ex.InnerException?.Message;
+                    Message = "Exception - " + ex.Message + (inner == null ? "" : "Inner exception - " + inner);
+                    return;
                 }
                 
                 // This reloads the buttons, actions, sets and folder tree so the list reflects the
                 // save.
                 await OnInitializedAsync();
                 imgUrl = null;
+                Message = "";
                 ShowList = true;
 
             }
             catch(Exception ex)
             {
                 string e = ex.InnerException?.ToString();
+                Message = "Exception - " + ex.Message;
             }
         }
 
@@ -679,8 +689,8 @@ namespace MenuRCL.Components
 
                 imgFile = e.File;
                 // The buffer is sized from the size the browser reports, before any bytes are
-                // read.
-                ImageBuffer = new byte[imgFile.Size];
+                // read. It replaces ImageBuffer only once it is read in full.
+                byte[] buffer = new byte[imgFile.Size];
                 // OpenReadStream throws once more than 512,000 bytes are read. The catch below
                 // finds that case by its message text.
                 using var stream = imgFile.OpenReadStream(512000);
@@ -688,14 +698,14 @@ namespace MenuRCL.Components
                 // ReadAsync may return fewer bytes than asked, so reading loops until the buffer
                 // is full. A read of 0 ends the stream early and leaves the rest of the buffer
                 // zero.
-                while (totalRead < ImageBuffer.Length)
+                while (totalRead < buffer.Length)
                 {
-                    int read = await stream.ReadAsync(ImageBuffer, totalRead, ImageBuffer.Length - totalRead);
+                    int read = await stream.ReadAsync(buffer, totalRead, buffer.Length - totalRead);
                     if (read == 0)
                         break;
                     totalRead += read;
                 }
-                myModel.Image = ImageBuffer;
+                myModel.Image = buffer;
                 myModel.MimeType = imgFile.ContentType;
                 CreateDisplayImage(myModel.Image, myModel.MimeType);
             }

@@ -26,8 +26,8 @@ namespace MenuRCL.Components
             // Migrations run before the Sets query so the tables exist when the query reads them.
             _context.Database.Migrate();
 
-            // Exceptions from the lookup or seeding are dropped here, and Message2 below is set
-            // either way.
+            // An exception from the lookup or seeding replaces the first heading, and Message2
+            // below is then left empty.
             try
             {
                 List<Set> lookUps = _context.Sets.ToList();
@@ -41,8 +41,10 @@ namespace MenuRCL.Components
                     SeedMenuSet();
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                Message = ex.Message + (ex.InnerException == null ? "" : "---- " + ex.InnerException.Message);
+                return;
             }
             Message2 = "Complete!  You can now remove the reference to 'InitialiseMenuRCL'";
         }
@@ -89,7 +91,7 @@ namespace MenuRCL.Components
             // "/SPA/Menu;" + ActionDetail, so it must match a seeded set name exactly.
             btnID = GetOrCreateButton(rowID, 1, "User menu", "Menu", "User menu", "", "Typical functions for users", @"People/User.png");
             btnID = GetOrCreateButton(rowID, 2, "Admin menu", "Menu", "Admin menu", "", setID2.ToString(), @"People/Administrator.png");
-            btnID = GetOrCreateButton(rowID, 2, "Developer menu", "Menu", "Developer menu", "", setID2.ToString(), @"People/Developer.png");
+            btnID = GetOrCreateButton(rowID, 3, "Developer menu", "Menu", "Developer menu", "", setID3.ToString(), @"People/Developer.png");
 
             rowID = GetOrCreateRow(setID1, 1, "Common items");
             btnID = GetOrCreateButton(rowID, 1, "User Actions", "Menu", "User menu", "", setID1.ToString(), @"People/UserActions.png");

@@ -136,6 +136,48 @@ namespace MenuRCL.Tests
             Cut.FindComponent<InputFile>().UploadFiles(InputFileContent.CreateFromBinary(new byte[512001], "Big.png", null, "image/png"));
 
             Assert.Equal("Maximum file size of 512,000 bytes exceeded.  Try changing the size or resolution.", Cut.Find("h2").TextContent);
+
+            ClickButton("Cancel");
+            ClickButton("Edit", 0);
+            Cut.FindComponent<InputFile>().UploadFiles(InputFileContent.CreateFromBinary(new byte[512001], "Big.png", null, "image/png"));
+            Cut.Find("form").Submit();
+
+            Assert.Equal(File.ReadAllBytes(Path.Combine(WWWRoot, "People/User.png")), Saved().Single(b => b.Name == "User menu").Image);
+        }
+
+        [Fact]
+        public void KeepsTheFormWithTheErrorWhenASaveFails()
+        {
+            FillAndAdd("No action", "Menu", () =>
+            {
+                Cut.Find("#menuSetID").Change("1");
+                Cut.Find("#rowTypeID").Change("-1");
+            });
+
+            Assert.Equal("Adding", Cut.Find("h1").TextContent);
+            Assert.Contains("FOREIGN KEY constraint failed", Cut.Find("h2").TextContent);
+            Assert.Equal(9, Saved().Count);
+        }
+
+        [Fact]
+        public void CancelDropsUnsavedChanges()
+        {
+            ClickButton("Edit", 1);
+            Cut.Find("#name").Change("Not saved");
+            ClickButton("Cancel");
+            FillAndAdd("No action", "Menu", () =>
+            {
+                Cut.Find("#menuSetID").Change("1");
+                Cut.Find("#rowTypeID").Change("-1");
+            });
+            ClickButton("Cancel");
+
+            Assert.DoesNotContain("Not saved", Cut.Markup);
+            ClickButton("Edit", 0);
+            Cut.Find("form").Submit();
+
+            Assert.Equal("Menu Buttons for Row " + RowID, Cut.Find("h4").TextContent);
+            Assert.DoesNotContain(Saved(), b => b.Name == "Not saved" || b.Name == "No action");
         }
 
         [Fact]
