@@ -66,6 +66,15 @@ namespace MenuRCL.Tests
             Cut.Find("form").Submit();
         }
 
+        /// <summary>
+        /// Picks a set, then "-- Select action --", so the save breaks the action's foreign key.
+        /// </summary>
+        void AddWithNoAction() => FillAndAdd("No action", "Menu", () =>
+        {
+            Cut.Find("#menuSetID").Change("1");
+            Cut.Find("#rowTypeID").Change("-1");
+        });
+
         static List<Models.Menu.MenuButton> Saved()
         {
             using var db = new MenuDbContext();
@@ -148,11 +157,7 @@ namespace MenuRCL.Tests
         [Fact]
         public void KeepsTheFormWithTheErrorWhenASaveFails()
         {
-            FillAndAdd("No action", "Menu", () =>
-            {
-                Cut.Find("#menuSetID").Change("1");
-                Cut.Find("#rowTypeID").Change("-1");
-            });
+            AddWithNoAction();
 
             Assert.Equal("Adding", Cut.Find("h1").TextContent);
             Assert.Contains("FOREIGN KEY constraint failed", Cut.Find("h2").TextContent);
@@ -165,11 +170,7 @@ namespace MenuRCL.Tests
             ClickButton("Edit", 1);
             Cut.Find("#name").Change("Not saved");
             ClickButton("Cancel");
-            FillAndAdd("No action", "Menu", () =>
-            {
-                Cut.Find("#menuSetID").Change("1");
-                Cut.Find("#rowTypeID").Change("-1");
-            });
+            AddWithNoAction();
             ClickButton("Cancel");
 
             Assert.DoesNotContain("Not saved", Cut.Markup);
