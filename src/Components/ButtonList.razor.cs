@@ -178,7 +178,7 @@ namespace MenuRCL.Components
                 builder.CloseElement();
 
                 builder.OpenComponent<EditForm>(71);
-                builder.AddAttribute(72, "Model", (object)myModel);
+                builder.AddAttribute(72, "Model", myModel);
                 builder.AddAttribute(73, "OnValidSubmit", EventCallback.Factory.Create<EditContext>(this, HandleValidSubmit));
                 // The EditContext argument is ignored. The fields are bound straight to myModel,
                 // and a new myModel instance makes EditForm build a new EditContext.
@@ -455,7 +455,7 @@ namespace MenuRCL.Components
                 Mode = "Editing";
                 buttonText = "Update";
                 buttonClass = "btn btn-primary";
-                ActionToTake = myModel.ActionToTakeID.ToString();
+                ActionToTake = myModel.ActionToTakeID;
             }
         }
         private Task DeleteItem(int ID)
@@ -471,7 +471,7 @@ namespace MenuRCL.Components
                 // again here. The delete form therefore shows no destination choice.
                 ShowMenuList = false;
                 ShowTreeView = false;
-                ActionToTake = myModel.ActionToTakeID.ToString();
+                ActionToTake = myModel.ActionToTakeID;
             }
             return Task.CompletedTask;
         }
@@ -492,7 +492,7 @@ namespace MenuRCL.Components
             else
             {
                 CreateDisplayImage(myModel.Image, myModel.MimeType);
-                ActionToTake = myModel.ActionToTakeID.ToString();
+                ActionToTake = myModel.ActionToTakeID;
                 // Page and Comp actions keep their destination in ActionPath, and Menu actions
                 // keep the set ID in Parameter. Seeded Menu buttons hold no set ID, so they keep
                 // the set name in ActionDetail as it is.
@@ -602,7 +602,6 @@ namespace MenuRCL.Components
             }
             catch(Exception ex)
             {
-                string e = ex.InnerException?.ToString();
                 Message = "Exception - " + ex.Message;
             }
         }
