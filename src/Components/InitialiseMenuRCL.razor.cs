@@ -78,7 +78,6 @@ namespace MenuRCL.Components
             int setID2 = 0;
             int setID3 = 0;
             int rowID = 0;
-            int btnID = 0; 
             // Sets are looked up by name, so a rerun returns the existing IDs instead of adding
             // duplicates.
             setID = GetOrCreateSet("Main menu", 5, 10);
@@ -89,21 +88,21 @@ namespace MenuRCL.Components
             rowID = GetOrCreateRow(setID, 1, "Common items");
             // For "Menu" buttons, ActionDetail holds the set name that Menu opens through
             // "/SPA/Menu;" + ActionDetail, so it must match a seeded set name exactly.
-            btnID = GetOrCreateButton(rowID, 1, "User menu", "Menu", "User menu", "", "Typical functions for users", @"People/User.png");
-            btnID = GetOrCreateButton(rowID, 2, "Admin menu", "Menu", "Admin menu", "", setID2.ToString(), @"People/Administrator.png");
-            btnID = GetOrCreateButton(rowID, 3, "Developer menu", "Menu", "Developer menu", "", setID3.ToString(), @"People/Developer.png");
+            GetOrCreateButton(rowID, 1, "User menu", "Menu", "User menu", "", "Typical functions for users", @"People/User.png");
+            GetOrCreateButton(rowID, 2, "Admin menu", "Menu", "Admin menu", "", setID2.ToString(), @"People/Administrator.png");
+            GetOrCreateButton(rowID, 3, "Developer menu", "Menu", "Developer menu", "", setID3.ToString(), @"People/Developer.png");
 
             rowID = GetOrCreateRow(setID1, 1, "Common items");
-            btnID = GetOrCreateButton(rowID, 1, "User Actions", "Menu", "User menu", "", setID1.ToString(), @"People/UserActions.png");
-            btnID = GetOrCreateButton(rowID, 2, "My profile", "Menu", "Admin menu", "", setID2.ToString(), @"People/Profile.png");
+            GetOrCreateButton(rowID, 1, "User Actions", "Menu", "User menu", "", setID1.ToString(), @"People/UserActions.png");
+            GetOrCreateButton(rowID, 2, "My profile", "Menu", "Admin menu", "", setID2.ToString(), @"People/Profile.png");
 
             rowID = GetOrCreateRow(setID2, 1, "Common items");
-            btnID = GetOrCreateButton(rowID, 1, "Dummy admin 1", "Menu", "User menu", "", "Sort of thing a user would do", @"People/UserActions.png");
-            btnID = GetOrCreateButton(rowID, 2, "Dummy admin 2", "Menu", "Admin menu", "", "Something else for a user", @"People/Profile.png");
+            GetOrCreateButton(rowID, 1, "Dummy admin 1", "Menu", "User menu", "", "Sort of thing a user would do", @"People/UserActions.png");
+            GetOrCreateButton(rowID, 2, "Dummy admin 2", "Menu", "Admin menu", "", "Something else for a user", @"People/Profile.png");
 
             rowID = GetOrCreateRow(setID3, 1, "Common items");
-            btnID = GetOrCreateButton(rowID, 1, "Build menus", "Comp", "Menu set", @"MenuRCL\Components\MenuSetList.razor", "", @"Concepts/Menu.png");
-            btnID = GetOrCreateButton(rowID, 2, "Themes", "Comp", "Theme set", @"ThemeRCL\Components\ThemeSetList.razor", "", @"Concepts/Theme.png");
+            GetOrCreateButton(rowID, 1, "Build menus", "Comp", "Menu set", @"MenuRCL\Components\MenuSetList.razor", "", @"Concepts/Menu.png");
+            GetOrCreateButton(rowID, 2, "Themes", "Comp", "Theme set", @"ThemeRCL\Components\ThemeSetList.razor", "", @"Concepts/Theme.png");
             //-------------------------
             return true;
         }
